@@ -1,4 +1,3 @@
-using System;
 using System.Web.UI;
 
 public class ProjSettings
