@@ -5,7 +5,7 @@ public class ProjSettings
     /// <summary>
     /// Returns the URL of a path that is relative to the site's root, e.g. "Common/Scripts/flotr/flotr.js".
     /// </summary>
-    public static string ResoveURL(string url, Page page)
+    public static string ResolveURL(string url, Page page)
     {
         return page.ResolveUrl("~/" + url);
     }

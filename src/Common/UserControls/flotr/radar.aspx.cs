@@ -47,22 +47,22 @@ public partial class Common_UserControls_flotr_radar : System.Web.UI.Page
         #endregion
         #region Set flotr library
         this.Page.ClientScript.RegisterClientScriptInclude("prototype"
-             , ProjSettings.ResoveURL("Common/Scripts/flotr/prototype.js", this.Page));
+             , ProjSettings.ResolveURL("Common/Scripts/flotr/prototype.js", this.Page));
 
         this.Page.ClientScript.RegisterClientScriptInclude("excanvas"
-             , ProjSettings.ResoveURL("Common/Scripts/flotr/excanvas.js", this.Page));
+             , ProjSettings.ResolveURL("Common/Scripts/flotr/excanvas.js", this.Page));
 
         this.Page.ClientScript.RegisterClientScriptInclude("base64"
-            , ProjSettings.ResoveURL("Common/Scripts/flotr/base64.js", this.Page));
+            , ProjSettings.ResolveURL("Common/Scripts/flotr/base64.js", this.Page));
 
         this.Page.ClientScript.RegisterClientScriptInclude("canvas2image"
-            , ProjSettings.ResoveURL("Common/Scripts/flotr/canvas2image.js", this.Page));
+            , ProjSettings.ResolveURL("Common/Scripts/flotr/canvas2image.js", this.Page));
 
         this.Page.ClientScript.RegisterClientScriptInclude("canvastext"
-            , ProjSettings.ResoveURL("Common/Scripts/flotr/canvastext.js", this.Page));
+            , ProjSettings.ResolveURL("Common/Scripts/flotr/canvastext.js", this.Page));
 
         this.Page.ClientScript.RegisterClientScriptInclude("flotr"
-            , ProjSettings.ResoveURL("Common/Scripts/flotr/flotr.js", this.Page));
+            , ProjSettings.ResolveURL("Common/Scripts/flotr/flotr.js", this.Page));
 
         #endregion
 
